@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ButtonClickActions : MonoBehaviour
+{
+    public void PlaGame()
+    {
+        SceneManager.LoadScene("GamePlay");
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TerroristController : MonoBehaviour
+{
+    public bool isAlerted;
+
+    public void getAlert()
+    {
+        isAlerted = true;
+    }
+}
