@@ -192,9 +192,6 @@ public class GameController : MonoBehaviour
                 int remainingXpNext = currentXp - nextTargetXp;
                 PlayerPrefs.SetInt("curr_xp", remainingXpNext);
                 currentXp = PlayerPrefs.GetInt("curr_xp");
-                // Redraws XP before the level has changed, so this passes the old target. It can
-                // recurse once more if the carried XP already meets that target.
-                setHeaderUI("xp", 0);
                 setHeaderUI("lvl", 1);
                 // xp & level up increamented
                 TextAsset textAsset = Resources.Load("CustomData/PlayerLevels") as TextAsset;
@@ -204,6 +201,8 @@ public class GameController : MonoBehaviour
                 nextTargetXp = xpNeeded;
                 xpText.text = currentXp.ToString() + "/" + nextTargetXp.ToString();
                 xpBar.fillAmount = (float)((float)currentXp / (float)nextTargetXp);
+                // Against the new level's need, this levels up again if the carried XP meets it.
+                setHeaderUI("xp", 0);
             }
         }
         if (type == "gold")
@@ -275,13 +274,12 @@ public class GameController : MonoBehaviour
         else
         {
             // A first visit, or one still marked "NotSet", opens the main menu. Otherwise the
-            // store opens until Level2_Completed is "true". The flag written here is
-            // "Level2_Complete", which is a different key.
+            // store opens until Level2_Completed is "true".
             if (!PlayerPrefs.HasKey("Level_Completed") ||
                             PlayerPrefs.GetString("Level_Completed").Equals("NotSet"))
             {
                 PlayerPrefs.SetString("Level_Completed", "NotSet");
-                PlayerPrefs.SetString("Level2_Complete", "false");
+                PlayerPrefs.SetString("Level2_Completed", "false");
                 OpenMenu("MainMenu");
             }
             else if (!PlayerPrefs.GetString("Level2_Completed").Equals("true"))
@@ -341,7 +339,7 @@ public class GameController : MonoBehaviour
                           PlayerPrefs.GetString("Level_Completed").Equals("NotSet"))
         {
             PlayerPrefs.SetString("Level_Completed", "NotSet");
-            PlayerPrefs.SetString("Level2_Complete", "false");
+            PlayerPrefs.SetString("Level2_Completed", "false");
             OpenMenu("MainMenu");
         }
         else if (!PlayerPrefs.GetString("Level2_Completed").Equals("true"))
@@ -433,8 +431,8 @@ public class GameController : MonoBehaviour
             }
         }
 
-        // The cash counter climbs 10 per frame, since any frame time passes 0.0001s. The stored
-        // total changes once, when the display reaches the target.
+        // The cash and gold counters climb 10 per frame, since any frame time passes 0.0001s. The
+        // stored total changes once, when the display reaches the target.
         if (isCounter)
         {
             timerCash += Time.deltaTime;
@@ -464,6 +462,31 @@ public class GameController : MonoBehaviour
                     cashTarget = 0;
                     cashValue = 0;
                     CashEffect.Stop();
+                }
+            }
+            if (isGoldUpdated)
+            {
+                if (timerGold >= 0.0001f)
+                {
+                    timerGold = 0;
+                    goldCurrent += 10;
+                    goldTxt.color = Color.cyan;
+
+                    goldTxt.text = goldCurrent.ToString();
+
+                }
+                if (goldCurrent >= goldTarget)
+                {
+                    isGoldUpdated = false;
+                    setHeaderUI("gold", goldValue);
+
+                    goldTxt.color = Color.white;
+
+
+
+                    goldTarget = 0;
+                    goldValue = 0;
+                    GoldEffect.Stop();
                 }
             }
         }
@@ -720,10 +743,6 @@ public class GameController : MonoBehaviour
         cashValue = inc;
         CashEffect.Play();
     }
-    /// <summary>
-    /// Nothing in Update reads the gold fields, so this only starts the particle effect and changes
-    /// no stored total.
-    /// </summary>
     public void UpdateGold(int inc)
     {
         isCounter = true;

@@ -237,15 +237,14 @@ public class GamePlayController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// PlayerGameScore and LevelBonus both receive the running score. myBonus is only kept in
-	/// memory.
+	/// PlayerGameScore receives the running score and LevelBonus the running bonus.
 	/// </summary>
 	public void addScoreBonus(int score, int bonus) {
 		myScore = myScore + score;
 		myBonus = myBonus + bonus;
 		scoreTxt.text = myScore.ToString ();
 		PlayerPrefs.SetInt ("PlayerGameScore", myScore);
-		PlayerPrefs.SetInt ("LevelBonus", myScore);
+		PlayerPrefs.SetInt ("LevelBonus", myBonus);
 	}
 
 	public IEnumerator OnGameOver()

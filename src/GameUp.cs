@@ -339,7 +339,7 @@ public class GameUp : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// counter multiplies the displayed rewards and the collected score; it starts at 1 and goes up
+	/// counter multiplies the displayed rewards and the collected ones; it starts at 1 and goes up
 	/// by 1 for each finished rewarded video.
 	/// </summary>
 	float timer;
@@ -394,10 +394,9 @@ public class GameUp : MonoBehaviour {
 	/// </summary>
 	public void collectReward()
 	{
-		GameC.UpdateCash(PlayerPrefs.GetInt("CashReward"));
-		GameC.UpdateGold(PlayerPrefs.GetInt("GoldReward"));
-		// Only the score is multiplied by counter here; cash and gold are read unmultiplied from
-		// PlayerPrefs.
+		// counter doubles what a finished rewarded video promised.
+		GameC.UpdateCash(PlayerPrefs.GetInt("CashReward")*counter);
+		GameC.UpdateGold(PlayerPrefs.GetInt("GoldReward")*counter);
 		GameC.UpdateScore(PlayerPrefs.GetInt("PlayerGameScore")*counter);
 		GamePlayController.isOver = false;
 		reset();

@@ -121,7 +121,7 @@ public class SlowMotionEffect : MonoBehaviour {
 
 		bull.GetComponent<SlomoBullet> ().Direction = _direction;
 
-		bull.GetComponent<SlomoBullet> ().CameraEffect = GetComponent<SlomoSniperX> ();
+		bull.GetComponent<SlomoBullet> ().CameraEffect = GetComponent<SlowMotionEffect> ();
 		
 		myCam.gameObject.transform.position = bull.GetComponent<SlomoBullet> ().StartSetupPoint.position;
 
