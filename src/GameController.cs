@@ -364,6 +364,18 @@ public class GameController : MonoBehaviour
         CashEffect.Stop();
         GoldEffect.Stop();
     }
+    // A scene load (collectReward) can end a counter early; what it was adding is stored all the same.
+    void OnDisable()
+    {
+        if (isCashUpdated)
+        {
+            setHeaderUI("cash", cashValue);
+        }
+        if (isGoldUpdated)
+        {
+            setHeaderUI("gold", goldValue);
+        }
+    }
     void Update()
     {
         // Back key is ignored while any PopUp or Loading object exists. It acts on the first fully
