@@ -134,8 +134,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A level of waves with the given numbers of enemies; the player stays for the first wave and
-    /// moves for the others.
+    /// A level of waves with the given numbers of enemies; the player moves to each wave's point,
+    /// except for the first wave of the first level.
     /// </summary>
     static uh_LevelManager.Levels Level(GameObject scene, int index, params int[] waves)
     {
@@ -157,8 +157,8 @@ public static class Scenes
                     }
                     return enemies;
                 }).ToArray(),
-                PlayerCanMove = waves.Select((count, wave) => wave == 0 ? 0 : 1).ToArray(),
-                PlayerPosition = waves.Select((count, wave) => Point(level, "Point" + (wave + 1), new Vector3(0f, 0f, 20f * wave))).ToArray()
+                PlayerCanMove = waves.Select((count, wave) => wave == 0 ? index : 1).ToArray(),
+                PlayerPosition = waves.Select((count, wave) => Point(level, "Point" + (wave + 1), new Vector3(0f, 0f, 20f * (wave + 1)))).ToArray()
             }
         };
     }
