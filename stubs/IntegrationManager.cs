@@ -5,7 +5,7 @@ using UnityEngine;
 
 public enum RewardType { AirStrike, DoubleReward }
 
-public enum RewardVideoResults { Finished, Skipped, Failed }
+public enum RewardVideoResults { Finished, Skipped }
 
 public class IntegrationManager : MonoBehaviour
 {

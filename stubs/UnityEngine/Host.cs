@@ -31,7 +31,7 @@ namespace UnityEngine
         internal static readonly List<Delayed> invokes = new List<Delayed>();
         static readonly List<Routine> routines = new List<Routine>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static string pendingScene;
         static KeyCode pressed;
         static float fixedTime;
@@ -271,21 +271,19 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Calls a method of that name (any access, declared on the type or a base type) with no
-        /// argument, or with the one given. False when there is none. Exceptions are logged, as the
-        /// engine does, and the frame goes on.
+        /// Calls a method of that name with no argument (any access, declared on the type or a base
+        /// type). False when there is none. Exceptions are logged, as the engine does, and the frame
+        /// goes on.
         /// </summary>
-        internal static bool Call(Behaviour target, string name, object value = null)
+        internal static bool Call(Behaviour target, string name)
         {
-            int arity = value == null ? 0 : 1;
-            if (!methods.TryGetValue((target.GetType(), name, arity), out MethodInfo method))
+            if (!methods.TryGetValue((target.GetType(), name), out MethodInfo method))
             {
                 for (Type type = target.GetType(); method == null && type != null; type = type.BaseType)
                 {
-                    method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == arity);
+                    method = type.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 }
-                methods[(target.GetType(), name, arity)] = method;
+                methods[(target.GetType(), name)] = method;
             }
             if (method == null)
             {
@@ -293,7 +291,7 @@ namespace UnityEngine
             }
             try
             {
-                method.Invoke(target, value == null ? null : new[] { value });
+                method.Invoke(target, null);
             }
             catch (TargetInvocationException e)
             {

@@ -99,24 +99,14 @@ namespace UnityEngine
         /// </summary>
         public void BroadcastMessage(string methodName, SendMessageOptions options)
         {
-            Message(Host.Subtree(this).Where(g => g.activeInHierarchy), methodName, null, options);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            Message(new[] { this }, methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        static void Message(IEnumerable<GameObject> targets, string methodName, object value, SendMessageOptions options)
-        {
             bool received = false;
-            foreach (MonoBehaviour behaviour in targets.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour behaviour in Host.Subtree(this).Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
             {
-                received |= Host.Call(behaviour, methodName, value);
+                received |= Host.Call(behaviour, methodName);
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
             }
         }
     }
