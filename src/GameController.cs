@@ -593,17 +593,29 @@ public class GameController : MonoBehaviour
                 CanvasGroup cgFor = obj.GetComponent<CanvasGroup>();
                 currentAlphaObj = cgFor;
                 nextTargetAlpha = 1;
+                // A menu opened again while it fades out stops fading out.
+                if (preAlphaObj == cgFor)
+                {
+                    preAlphaObj = null;
+                }
                 cgFor.interactable = true;
                 cgFor.blocksRaycasts = true;
             }
             else
             {
-                // Menus that are only part-way faded are left unchanged.
+                // A fully visible menu fades out; one only part-way faded is hidden at once.
                 if (obj.GetComponent<CanvasGroup>().alpha == 1)
                 {
                     CanvasGroup cgFor = obj.GetComponent<CanvasGroup>();
                     preAlphaObj = cgFor;
                     preTargetAlpha = 0;
+                    cgFor.interactable = false;
+                    cgFor.blocksRaycasts = false;
+                }
+                else
+                {
+                    CanvasGroup cgFor = obj.GetComponent<CanvasGroup>();
+                    cgFor.alpha = 0;
                     cgFor.interactable = false;
                     cgFor.blocksRaycasts = false;
                 }
@@ -750,17 +762,17 @@ public class GameController : MonoBehaviour
     {
         isCounter = true;
         cashCurrent = PlayerPrefs.GetInt("total_cash");
-        cashTarget = PlayerPrefs.GetInt("total_cash") + inc;
+        cashTarget = PlayerPrefs.GetInt("total_cash") + cashValue + inc;
         isCashUpdated = true;
-        cashValue = inc;
+        cashValue += inc;
         CashEffect.Play();
     }
     public void UpdateGold(int inc)
     {
         isCounter = true;
         goldCurrent = PlayerPrefs.GetInt("total_gold");
-        goldTarget = PlayerPrefs.GetInt("total_gold") + inc;
-        goldValue = inc;
+        goldTarget = PlayerPrefs.GetInt("total_gold") + goldValue + inc;
+        goldValue += inc;
         isGoldUpdated = true;
         GoldEffect.Play();
     }
@@ -774,11 +786,11 @@ public class GameController : MonoBehaviour
         setHeaderUI("xp", inc);
     }
     /// <summary>
-    /// inc is added to the stored level and is also the number shown in the message.
+    /// inc is added to the stored level; the message shows the new level.
     /// </summary>
     public void UpdateLevel(int inc)
     {
-        callback.text = "Level " + inc + " Up";
+        callback.text = "Level " + (PlayerPrefs.GetInt("curr_lvl") + inc) + " Up";
         setHeaderUI("lvl", inc);
     }
     public void UpdateScore(int inc)

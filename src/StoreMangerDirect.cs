@@ -226,8 +226,8 @@ public class StoreMangerDirect : MonoBehaviour
 	#endregion
 
 	/// <summary>
-	/// Index 0 never shows "Buy". Indices 1 to 4 show "Buy" and hide select when unowned. Other
-	/// indices change nothing.
+	/// Index 0 never shows "Buy". Indices 1 to 4 show "Buy" and hide select when unowned, and show
+	/// select when owned. Other indices change nothing.
 	/// </summary>
 	public void CurrentGunStatus(int index) {
         switch (index)
@@ -240,6 +240,7 @@ public class StoreMangerDirect : MonoBehaviour
                 {
                     
                     priceText.text = "equipped";
+                    SelectButton.SetActive(true);
                 }
                 break;
 
@@ -253,6 +254,7 @@ public class StoreMangerDirect : MonoBehaviour
                 else
                 {
                     priceText.text = "equipped";
+                    SelectButton.SetActive(true);
                 }
                 break;
             case 2:
@@ -265,6 +267,7 @@ public class StoreMangerDirect : MonoBehaviour
                 else
                 {
                     priceText.text = "equipped";
+                    SelectButton.SetActive(true);
                 }
                 break;
             case 3:
@@ -277,6 +280,7 @@ public class StoreMangerDirect : MonoBehaviour
                 else
                 {
                     priceText.text = "equipped";
+                    SelectButton.SetActive(true);
                 }
                 break;
             case 4:
@@ -289,6 +293,7 @@ public class StoreMangerDirect : MonoBehaviour
                 else
                 {
                     priceText.text = "equipped";
+                    SelectButton.SetActive(true);
                 }
                 break;
         }

@@ -120,8 +120,15 @@ public class MenuTests : Play
         Assert.Equal(1250, PlayerPrefs.GetInt("total_cash"));
         Assert.Equal(130, PlayerPrefs.GetInt("total_gold"));
         Assert.Equal("130", menu.goldTxt.text);
+        menu.UpdateCash(100);
+        menu.UpdateCash(50);
+        menu.UpdateGold(5);
+        menu.UpdateGold(5);
+        Run(1);
+        Assert.Equal(1400, PlayerPrefs.GetInt("total_cash"));
+        Assert.Equal(140, PlayerPrefs.GetInt("total_gold"));
         menu.UpdateLevel(1);
-        Assert.Equal("Level 1 Up", menu.callback.text);
+        Assert.Equal("Level 2 Up", menu.callback.text);
         Assert.Equal("2", menu.lvlTxt.text);
         menu.UpdateScore(40);
         Assert.Equal("40", menu.scoreTxt.text);
@@ -165,11 +172,13 @@ public class MenuTests : Play
         Assert.Equal("50%", store.FireRateText.text);
         Assert.Equal(0.45f, store.DamageFiller.fillAmount, 3);
         Assert.Equal("Buy", store.priceText.text);
+        Assert.False(store.SelectButton.activeSelf);
         Assert.Equal(new[] { false, true, false, false, false }, store.WeaponArray.Select(gun => gun.activeSelf));
         Do("StoreMangerDirect.OnBuyClick");
         Assert.Equal(400, PlayerPrefs.GetInt("total_cash"));
         Assert.Equal(1, PlayerPrefs.GetInt("gun_1"));
         Assert.Equal("equipped", store.priceText.text);
+        Assert.True(store.SelectButton.activeSelf);
     }
 
     [Fact]
