@@ -100,6 +100,9 @@ public class SlowMotionEffect : MonoBehaviour {
 		Time.timeScale = 1f;
 
 		index = 0;
+		for (int i = 0; i < StepsOfCamera.Length; i++) {
+			StepsOfCamera [i].particlesEmitted = false;
+		}
 		distance = _distance;
 		myCam.enabled = true;
 		target = _target;
@@ -166,14 +169,14 @@ public class SlowMotionEffect : MonoBehaviour {
 				
 			} else if (HitView == afterHit.left || HitView == afterHit.right) {
 				
-				float camPositionX = Mathf.Lerp (myCam.transform.position.x, cameraViewAfterHit.x, (Time.deltaTime * 2));
-				float camPositionY = Mathf.Lerp (myCam.transform.position.y, cameraViewAfterHit.y, (Time.deltaTime * 2));
+				float camPositionX = Mathf.Lerp (myCam.transform.position.x, tempX + cameraViewAfterHit.x, (Time.deltaTime * 2));
+				float camPositionY = Mathf.Lerp (myCam.transform.position.y, tempY + cameraViewAfterHit.y, (Time.deltaTime * 2));
 				myCam.transform.position = new Vector3 (camPositionX, camPositionY, myCam.transform.position.z);
 				
 			} else if (HitView == afterHit.random) {
 				
-				float camPositionX = Mathf.Lerp (myCam.transform.position.x, cameraViewAfterHit.x, (Time.deltaTime * 2));
-				float camPositionY = Mathf.Lerp (myCam.transform.position.y, cameraViewAfterHit.y, (Time.deltaTime * 2));
+				float camPositionX = Mathf.Lerp (myCam.transform.position.x, tempX + cameraViewAfterHit.x, (Time.deltaTime * 2));
+				float camPositionY = Mathf.Lerp (myCam.transform.position.y, tempY + cameraViewAfterHit.y, (Time.deltaTime * 2));
 				float camPositionZ = Mathf.Lerp (myCam.transform.position.z, tempZ + cameraViewAfterHit.z, (Time.deltaTime * 2));
 				myCam.transform.position = new Vector3 (camPositionX, camPositionY, camPositionZ);
 			}
@@ -203,9 +206,8 @@ public class SlowMotionEffect : MonoBehaviour {
 
 			myCam.gameObject.transform.position = Vector3.MoveTowards (myCam.gameObject.transform.position, StepsOfCamera [index].getCameraPosition (), ind_Speed);
 			
-			// isParticles is cleared after spawning, so each step emits once. Nothing here sets it
-			// back.
-			if ((StepsOfCamera [index].particles != null) && (StepsOfCamera [index].isParticles)) {
+			// particlesEmitted is set after spawning, so each step emits once a shot.
+			if ((StepsOfCamera [index].particles != null) && (StepsOfCamera [index].isParticles) && !StepsOfCamera [index].particlesEmitted) {
 
 				GameObject particle = Instantiate (StepsOfCamera [index].particles.gameObject,
 			                                  bull.transform.position,
@@ -214,7 +216,7 @@ public class SlowMotionEffect : MonoBehaviour {
 				particle.transform.parent = null;
 				// Lifetime is in scaled time, so it stretches along with the slow motion.
 				Destroy (particle, HitTime + 1);
-				StepsOfCamera [index].isParticles = false;
+				StepsOfCamera [index].particlesEmitted = true;
 			}
 			
 			
@@ -273,15 +275,15 @@ public class SlowMotionEffect : MonoBehaviour {
 				cameraViewAfterHit = new Vector3 (Random.Range (5, cameraViewAfterHit.x), Random.Range (5, cameraViewAfterHit.y), Random.Range (5, cameraViewAfterHit.z));
 			}
 
-			// This second draw replaces all three components of the first.
+			// The second draw picks the side of z and keeps x and y from the first.
 			if (randy < 5) {
-				cameraViewAfterHit = new Vector3 (Random.Range (5, cameraViewAfterHit.x), Random.Range (5, cameraViewAfterHit.y), Random.Range (5, cameraViewAfterHit.z) * -1);
+				cameraViewAfterHit = new Vector3 (cameraViewAfterHit.x, cameraViewAfterHit.y, Random.Range (5, cameraViewAfterHit.z) * -1);
 			} else {
-				cameraViewAfterHit = new Vector3 (Random.Range (5, cameraViewAfterHit.x), Random.Range (5, cameraViewAfterHit.y), Random.Range (5, cameraViewAfterHit.z));
+				cameraViewAfterHit = new Vector3 (cameraViewAfterHit.x, cameraViewAfterHit.y, Random.Range (5, cameraViewAfterHit.z));
 			}
 		}
 
-		// The position at impact becomes the base that the front view eases from.
+		// The position at impact becomes the base that each view eases from.
 		tempX = myCam.transform.position.x;
 		tempY = myCam.transform.position.y;
 		tempZ = myCam.transform.position.z;
@@ -337,6 +339,8 @@ public class SlowMotionEffect : MonoBehaviour {
 		public bool isFocusEffect;
 		public bool isBlurEffect;
 		public bool isParticles;
+		[HideInInspector]
+		public bool particlesEmitted;
 
 		public float getCameraSpeed() {
 			return CameraSpeed;

@@ -29,6 +29,24 @@ public class SlowMotionTests : Play
     }
 
     [Fact]
+    public void ASecondShotEmitsItsParticlesAgainAndASideViewEasesFromTheImpact()
+    {
+        Load("SlowMotion");
+        SlowMotionEffect effect = Find<SlowMotionEffect>();
+        Run(3.5f);
+        Assert.Single(Object.FindObjectsOfType<ParticleSystem>());
+        effect.HitView = SlowMotionEffect.afterHit.left;
+        effect.cameraViewAfterHit = new Vector3(6f, 3f, 0f);
+        effect.target.transform.position = new Vector3(20f, 0f, 60f);
+        effect.MakeAction(effect.target, 60f, effect.target.transform.position, new Vector3(20f, 0f, 0f), new Vector3(0f, 0f, 1f));
+        Run(3.5f);
+        Assert.Equal(2, Object.FindObjectsOfType<ParticleSystem>().Length);
+        Run(30);
+        Assert.InRange(effect.myCam.transform.position.x, 14f, 16f);
+        Assert.InRange(effect.myCam.transform.position.y, 3f, 5.5f);
+    }
+
+    [Fact]
     public void InDistanceModeTheStepsSplitTheFlightAndTimeRunsOn()
     {
         Load("SlowMotion");
