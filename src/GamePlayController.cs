@@ -237,14 +237,15 @@ public class GamePlayController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// PlayerGameScore receives the running score and LevelBonus the running bonus.
+	/// PlayerGameScore receives the running score; the bonus is added to LevelBonus, beside what
+	/// addBonus added.
 	/// </summary>
 	public void addScoreBonus(int score, int bonus) {
 		myScore = myScore + score;
 		myBonus = myBonus + bonus;
 		scoreTxt.text = myScore.ToString ();
 		PlayerPrefs.SetInt ("PlayerGameScore", myScore);
-		PlayerPrefs.SetInt ("LevelBonus", myBonus);
+		PlayerPrefs.SetInt ("LevelBonus", PlayerPrefs.GetInt ("LevelBonus") + bonus);
 	}
 
 	public IEnumerator OnGameOver()

@@ -186,8 +186,8 @@ public class GamePlayTests : Play
         Run(2);
         Assert.Equal(0f, game.hitText.alpha);
         game.addScoreBonus(100, 10);
-        game.addScoreBonus(50, 5);
         game.addBonus(7);
+        game.addScoreBonus(50, 5);
         Assert.Equal("150", game.scoreTxt.text);
         Assert.Equal(150, PlayerPrefs.GetInt("PlayerGameScore"));
         Assert.Equal(22, PlayerPrefs.GetInt("LevelBonus"));
