@@ -218,6 +218,7 @@ public class GamePlayController : MonoBehaviour {
 	}
 
 	public void addBonus (int value) {
+		myBonus = myBonus + value;
 		PlayerPrefs.SetInt ("LevelBonus", PlayerPrefs.GetInt ("LevelBonus") + value);
 	}
 
@@ -237,15 +238,15 @@ public class GamePlayController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// PlayerGameScore receives the running score; the bonus is added to LevelBonus, beside what
-	/// addBonus added.
+	/// PlayerGameScore receives the running score and LevelBonus the running bonus, which
+	/// addBonus adds to as well.
 	/// </summary>
 	public void addScoreBonus(int score, int bonus) {
 		myScore = myScore + score;
 		myBonus = myBonus + bonus;
 		scoreTxt.text = myScore.ToString ();
 		PlayerPrefs.SetInt ("PlayerGameScore", myScore);
-		PlayerPrefs.SetInt ("LevelBonus", PlayerPrefs.GetInt ("LevelBonus") + bonus);
+		PlayerPrefs.SetInt ("LevelBonus", myBonus);
 	}
 
 	public IEnumerator OnGameOver()
