@@ -184,7 +184,7 @@ public class GameController : MonoBehaviour
             // level-up check passes at once.
             nextTargetXp = xpNeeded;
             xpText.text = currentXp.ToString() + "/" + nextTargetXp.ToString();
-            xpBar.fillAmount = (float)((float)currentXp / (float)nextTargetXp);
+            xpBar.fillAmount = (float)currentXp / nextTargetXp;
             // Level-up carries the surplus over. With 120 XP and a need of 100, the stored XP
             // becomes 20 and the level goes up by 1.
             if (currentXp >= nextTargetXp)
@@ -200,7 +200,7 @@ public class GameController : MonoBehaviour
                 //get new target next lvl required xp from data base
                 nextTargetXp = xpNeeded;
                 xpText.text = currentXp.ToString() + "/" + nextTargetXp.ToString();
-                xpBar.fillAmount = (float)((float)currentXp / (float)nextTargetXp);
+                xpBar.fillAmount = (float)currentXp / nextTargetXp;
                 // Against the new level's need, this levels up again if the carried XP meets it.
                 setHeaderUI("xp", 0);
             }

@@ -447,7 +447,7 @@ public class GamePlayController : MonoBehaviour {
 		// Pause-menu actions go through a loading screen object. The end-of-game statuses load the
 		// main menu scene directly.
 		if (gameStatus.Equals ("paused")) {
-			GameObject myloading = (GameObject)Instantiate (LoadingObj);
+			GameObject myloading = Instantiate (LoadingObj);
 			myloading.name = "Loading...";
 			if (action.Equals ("replay")) {
 
@@ -505,7 +505,7 @@ public class GamePlayController : MonoBehaviour {
 			}
 
 			isPause = true;
-			GameObject mypauseMenu = (GameObject)Instantiate (pauseMenu);
+			GameObject mypauseMenu = Instantiate (pauseMenu);
 			// timeScale 0 stops scaled time. CrossFadeAlpha calls here pass true to ignore the
 			// time scale.
 			Time.timeScale = 0;

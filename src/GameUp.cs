@@ -111,7 +111,7 @@ public class GameUp : MonoBehaviour {
 			{
 				audioSource2.PlayOneShot(TypeWriteSound);
 			}
-			tempVal = Mathf.MoveTowards(tempVal, (float)score, 700 * Time.deltaTime);
+			tempVal = Mathf.MoveTowards(tempVal, score, 700 * Time.deltaTime);
 			totalScore = (int)tempVal;
 			ScoreTxt.text = totalScore.ToString();
 			yield return null;
@@ -136,7 +136,7 @@ public class GameUp : MonoBehaviour {
 			{
 				audioSource2.PlayOneShot(TypeWriteSound);
 			}
-			tempVal = Mathf.MoveTowards(tempVal, (float)bonus, 700 * Time.deltaTime);
+			tempVal = Mathf.MoveTowards(tempVal, bonus, 700 * Time.deltaTime);
 			totalBonus = (int)tempVal;
 			BonusRewardCash.text = totalBonus.ToString();
 			yield return null;
@@ -158,7 +158,7 @@ public class GameUp : MonoBehaviour {
 			{
 				audioSource2.PlayOneShot(TypeWriteSound);
 			}
-			tempVal = Mathf.MoveTowards(tempVal, (float)RewardCash, 700 * Time.deltaTime);
+			tempVal = Mathf.MoveTowards(tempVal, RewardCash, 700 * Time.deltaTime);
 			TotalCashReward = (int)tempVal;
 			LevelRewardCash.text = TotalCashReward.ToString();
 			yield return null;
@@ -240,7 +240,7 @@ public class GameUp : MonoBehaviour {
 			{
 				audioSource2.PlayOneShot(TypeWriteSound);
 			}
-			tempVal = Mathf.MoveTowards(tempVal, (float)score, 700 * Time.deltaTime);
+			tempVal = Mathf.MoveTowards(tempVal, score, 700 * Time.deltaTime);
 			totalScore = (int)tempVal;
 			ScoreTxt.text = totalScore.ToString();
 			yield return null;
@@ -259,7 +259,7 @@ public class GameUp : MonoBehaviour {
 			{
 				audioSource2.PlayOneShot(TypeWriteSound);
 			}
-			tempVal = Mathf.MoveTowards(tempVal, (float)bonus, 700 * Time.deltaTime);
+			tempVal = Mathf.MoveTowards(tempVal, bonus, 700 * Time.deltaTime);
 			totalBonus = (int)tempVal;
 			BonusRewardCash.text = totalBonus.ToString();
 			yield return null;

@@ -51,7 +51,7 @@ public class InGameController : MonoBehaviour {
                 }
             }
 
-            GameObject _strike = Instantiate(AirStrikePrefab, targetTransform.position, targetTransform.rotation) as GameObject;
+            GameObject _strike = Instantiate(AirStrikePrefab, targetTransform.position, targetTransform.rotation);
             _strike.transform.LookAt(targetTransform);
             _strike.GetComponent<air_strike_movement>().StartAirStrike(targetTransform);
         }
@@ -88,7 +88,7 @@ public class InGameController : MonoBehaviour {
     private void OnRewardedVideoCallBack(RewardVideoResults _result, RewardType _rewardType, int _valueOfReward)
     {
        
-            if (_rewardType == RewardType.AirStrike && (int)_result == (int)RewardVideoResults.Finished)
+            if (_rewardType == RewardType.AirStrike && _result == RewardVideoResults.Finished)
             {
                 // This replaces the saved count rather than adding to it. WatchVideo asks for 2,
                 // so 0 left becomes 2.

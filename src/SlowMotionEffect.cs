@@ -109,7 +109,7 @@ public class SlowMotionEffect : MonoBehaviour {
 		hitPOs = hitPoint;
 		bulletTime = Time.realtimeSinceStartup;
 		
-		bull = Instantiate ( Bullet, _position, Quaternion.LookRotation(_direction) ) as GameObject;
+		bull = Instantiate ( Bullet, _position, Quaternion.LookRotation(_direction) );
 
 		// Flight time in game seconds. For example, 300 units at speed 600 gives 0.5.
 		HitTime = distance / bull.GetComponent<SlomoBullet> ().getSpeed ();
@@ -211,7 +211,7 @@ public class SlowMotionEffect : MonoBehaviour {
 
 				GameObject particle = Instantiate (StepsOfCamera [index].particles.gameObject,
 			                                  bull.transform.position,
-			                                  Quaternion.identity) as GameObject;
+			                                  Quaternion.identity);
 
 				particle.transform.parent = null;
 				// Lifetime is in scaled time, so it stretches along with the slow motion.
