@@ -240,7 +240,6 @@ public class GameController : MonoBehaviour
     void Start()
     {
 
-        GameConstants obj = new GameConstants();
         setDefaultGamePrefs();
         TextAsset textAsset = Resources.Load("CustomData/PlayerLevels") as TextAsset;
         readingXmlData(textAsset.text);

@@ -306,9 +306,7 @@ public class GamePlayController : MonoBehaviour {
 		}
 
 		LevelStatusMsg.gameObject.SetActive (true);
-		string msgMissionFailed = MissionFailedMsg [this.level];
-		char[] letterMsgMissionFailed = msgMissionFailed.ToCharArray ();
-		foreach (char letter in letterMsgMissionFailed) {
+		foreach (char letter in MissionFailedMsg [this.level]) {
 			LevelStatusMsg.text += letter;
 			// The clip starts only when the source is idle, so letters typed every 0.02 s do not
 			// stack overlapping sounds.
@@ -398,9 +396,7 @@ public class GamePlayController : MonoBehaviour {
 			j++;
 		}
 
-		string msg = MissionCompleteMsg[this.level];
-		char[] letter = msg.ToCharArray ();
-		foreach (char c in letter) {
+		foreach (char c in MissionCompleteMsg[this.level]) {
 			LevelStatusMsg.text += c;
 			if (!(LevelStatusTypeWrite.isPlaying) && (PlayerPrefs.GetString ("Sounds").Equals ("True"))) {
 				LevelStatusTypeWrite.PlayOneShot (this.typeWriteAudio);
