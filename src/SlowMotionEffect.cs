@@ -164,20 +164,20 @@ public class SlowMotionEffect : MonoBehaviour {
 			if (HitView == afterHit.front) {
 				
 				// Front view eases only z, toward the z saved at collision plus the offset.
-				float camPositionZ = Mathf.Lerp (myCam.transform.position.z, tempZ + cameraViewAfterHit.z, (Time.deltaTime * 2));
+				float camPositionZ = Mathf.Lerp (myCam.transform.position.z, tempZ + cameraViewAfterHit.z, (Time.deltaTime * speedOfPose));
 				myCam.transform.position = new Vector3 (myCam.transform.position.x, myCam.transform.position.y, camPositionZ);
 				
 			} else if (HitView == afterHit.left || HitView == afterHit.right) {
 				
-				float camPositionX = Mathf.Lerp (myCam.transform.position.x, tempX + cameraViewAfterHit.x, (Time.deltaTime * 2));
-				float camPositionY = Mathf.Lerp (myCam.transform.position.y, tempY + cameraViewAfterHit.y, (Time.deltaTime * 2));
+				float camPositionX = Mathf.Lerp (myCam.transform.position.x, tempX + cameraViewAfterHit.x, (Time.deltaTime * speedOfPose));
+				float camPositionY = Mathf.Lerp (myCam.transform.position.y, tempY + cameraViewAfterHit.y, (Time.deltaTime * speedOfPose));
 				myCam.transform.position = new Vector3 (camPositionX, camPositionY, myCam.transform.position.z);
 				
 			} else if (HitView == afterHit.random) {
 				
-				float camPositionX = Mathf.Lerp (myCam.transform.position.x, tempX + cameraViewAfterHit.x, (Time.deltaTime * 2));
-				float camPositionY = Mathf.Lerp (myCam.transform.position.y, tempY + cameraViewAfterHit.y, (Time.deltaTime * 2));
-				float camPositionZ = Mathf.Lerp (myCam.transform.position.z, tempZ + cameraViewAfterHit.z, (Time.deltaTime * 2));
+				float camPositionX = Mathf.Lerp (myCam.transform.position.x, tempX + cameraViewAfterHit.x, (Time.deltaTime * speedOfPose));
+				float camPositionY = Mathf.Lerp (myCam.transform.position.y, tempY + cameraViewAfterHit.y, (Time.deltaTime * speedOfPose));
+				float camPositionZ = Mathf.Lerp (myCam.transform.position.z, tempZ + cameraViewAfterHit.z, (Time.deltaTime * speedOfPose));
 				myCam.transform.position = new Vector3 (camPositionX, camPositionY, camPositionZ);
 			}
 		}
