@@ -372,27 +372,27 @@ public class GamePlayController : MonoBehaviour {
 
 		float health = ref_FPSPlayer.hitPoints;
 
-		int randomStars = 0;
+		int earnedStars = 0;
 
 		// Health above 100 earns 3 stars, above 50 earns 2, and anything else earns 1. StarsActive
 		// needs at least 3 entries.
 		if (health > 100) {
-			randomStars = 3;
+			earnedStars = 3;
 		} else if (health > 50) {
-			randomStars = 2;
+			earnedStars = 2;
 		} else {
-			randomStars = 1;
+			earnedStars = 1;
 		}
 
 		int j = 0;
-		while (randomStars > 0) {
+		while (earnedStars > 0) {
 			StarsActive [j].SetActive (true);
 			LeanTween.move (StarsActive [j].GetComponent<RectTransform> (), Vector3.zero, 0.5f).setEase (LeanTweenType.easeInOutBack);
 			if (PlayerPrefs.GetString ("Sounds").Equals ("True")) {
 				LevelAudio.PlayOneShot (this.LevelSound);
 			}
 			yield return new WaitForSeconds (0.5f);
-			randomStars--;
+			earnedStars--;
 			j++;
 		}
 
